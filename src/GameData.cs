@@ -189,6 +189,8 @@ public class GameData : MonoBehaviour
             writer.WriteObjectEnd();
 
             LitJson.JsonMapper.ToJson(jdd[level]["score"],writer);
+
+            File.WriteAllText(path, jd.ToJson());
         }
         else
         {
@@ -199,7 +201,7 @@ public class GameData : MonoBehaviour
 
     public void UpdateStar(int star, int world, int level)
     {
-        string path = Application.persistentDataPath + "wlist" + world.ToString() + ".data";
+        string path = Application.persistentDataPath + "/wlist" + world.ToString() + ".data";
 
         string data = this.LoadData(Application.persistentDataPath, "wlist" + world.ToString());
 
@@ -211,7 +213,9 @@ public class GameData : MonoBehaviour
         {
             LitJson.JsonData jdd = jd["levelList"];
 
-            jdd[level]["score"] = star;
+            jdd[level]["star"] = star;
+
+            File.WriteAllText(path, jd.ToJson());
         }
         else
         {

@@ -83,6 +83,7 @@ public class Prop : MonoBehaviour {
     }
 
     private void DoubeScore(float destroyWaitTime) {
+        pauseUI.scoreManagerScript.score *= 2;
         GameObject partical = Instantiate(bombPropParticle, transform.position, Quaternion.identity) as GameObject;
         partical.transform.parent = creatCube.gameObject.transform;
         Destroy(partical, destroyWaitTime);//延投销毁特效	  
