@@ -82,6 +82,17 @@ public sealed class Play : IDisposable
         return null;
     }
 
+    /// <summary>Turns the block until two cubes of one colour can be picked.</summary>
+    public (GameObject, GameObject) Pair()
+    {
+        for (int turn = 0; turn < turns.Length; turn++)
+        {
+            if (Pickable().GroupBy(ColorOf).FirstOrDefault(g => g.Count() > 1) is { } pair) return (pair.First(), pair.Last());
+            Turn(turns[turn]);
+        }
+        return default;
+    }
+
     /// <summary>Clears pairs as a player does, turning the block when none shows, until pairs (or all) are gone.</summary>
     public void Clear(int pairs = int.MaxValue)
     {

@@ -42,12 +42,13 @@ public class PropTests
         Color first = Play.ColorOf(creat.cubes.First(c => c.tag == "Cube"));
         int firstCount = creat.cubes.Count(c => c.tag == "Cube" && Play.ColorOf(c) == first);
         play.Click(bomb);
+        play.Run("frames 2");
         Assert.Equal(22, creat.baseCubeSum);
         Assert.Equal(firstCount - 2, creat.cubes.Count(c => c != null && c.tag == "Cube" && Play.ColorOf(c) == first));
 
         GameObject bigBang = play.Reach("Prop");
         bigBang.GetComponent<Prop>().propID = PropID.bigBang;
-        var before = creat.cubes.Where(c => c.tag == "Cube").GroupBy(Play.ColorOf).ToDictionary(g => g.Key, g => g.Count());
+        var before = creat.cubes.Where(c => c != null && c.tag == "Cube").GroupBy(Play.ColorOf).ToDictionary(g => g.Key, g => g.Count());
         play.Click(bigBang);
         var after = creat.cubes.Where(c => c != null && c.tag == "Cube").GroupBy(Play.ColorOf).ToDictionary(g => g.Key, g => g.Count());
         Color gone = before.Keys.Single(color => !after.ContainsKey(color));

@@ -199,7 +199,7 @@ namespace UnityEngine
                 prefs = new Dictionary<string, object>();
                 if (File.Exists(FilePath))
                     foreach (string[] line in File.ReadAllLines(FilePath).Select(l => l.Split('\t')))
-                        prefs[line[0]] = line[1] == "int" ? int.Parse(line[2], CultureInfo.InvariantCulture) : float.Parse(line[2], CultureInfo.InvariantCulture);
+                        prefs[line[0]] = line[1] == "int" ? (object)int.Parse(line[2], CultureInfo.InvariantCulture) : float.Parse(line[2], CultureInfo.InvariantCulture);
                 return prefs;
             }
         }

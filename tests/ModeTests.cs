@@ -1,0 +1,87 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ModeTests
+{
+    [Fact]
+    public void FreedomModeBuildsTheChosenSizeUntimedAndKeepsItsBestTime()
+    {
+        using var play = new Play("call UIControl.UI_FreedomMode");
+        Assert.Contains("panel Select: _open", play.Show());
+        Assert.DoesNotContain(Play.All<Renderer>(), r => r.tag == "Cube");
+        string screen = play.Run("call FreedomModeControl.Toggle_Diffcutlty 1", "call FreedomModeControl.Toggle_Save true", "call FreedomModeControl.Button_Sure", "show");
+        Assert.Contains("panel Select: _close", screen);
+        Assert.DoesNotContain("slider Timer", screen);
+        Assert.Equal(26, play.Live<CreatCube>().cubes.Count);
+
+        play.Clear();
+        screen = play.Run("frames 2", "show");
+        Assert.Contains("text Title: SUCCESS!", screen);
+        float best = PlayerPrefs.GetFloat("free1mint");
+        Assert.InRange(best, 1, 60);
+        Assert.Contains("text FreedomTime: 时间: " + play.Live<ScoreManager>().GetChineseFloatNumber(best) + " 秒", screen);
+    }
+
+    [Fact]
+    public void ChallengeRoundsCarryTheTotalNextAddsTimeAndReplayStartsOver()
+    {
+        using var play = new Play("call UIControl.UI_ChallengeMode");
+        Assert.Contains("panel ChallengeIntro: _open", play.Show());
+        Assert.True(play.Live<PauseUI>().GetIsPause());
+        play.Run("call ChanllengeMode.Toggle_DontPop", "call ChanllengeMode.UI_Challenge_Sure");
+        play.Clear(pairs: 1);
+        Assert.Contains("text ChallengeScore: 分数：二十", play.Run("frames 2", "show"));
+
+        string screen = play.Run("call ChanllengeMode.UI_Chanllenge_Next", "show");
+        Assert.DoesNotContain("panel ChallengeIntro", screen);
+        Assert.False(play.Live<PauseUI>().GetIsPause());
+        Assert.Contains("text ChallengeScore: 分数：二十", screen);
+        Assert.Contains("hchanscore=20", screen);
+        Assert.Contains("text ChallengeScore: 分数：零", play.Run("call ChanllengeMode.UI_Chanllenge_Replay", "show"));
+        Assert.Equal(60, play.Live<ChanllengeMode>().GetTime());
+        Assert.Contains("scene StartGame", play.Run("call ChanllengeMode.UI_Chanllenge_Return", "show"));
+    }
+
+    [Fact]
+    public void ZenModeRunsNinetySecondsWithAClimbingScoreAndKeepsTheBest()
+    {
+        using var play = new Play("call UIControl.UI_ZenMode");
+        string screen = play.Show();
+        Assert.Contains("panel ZenIntro: _open", screen);
+        Assert.Contains("text ZenTime: 九十", screen);
+        play.Run("call ZenMode.UI_Zen_DontPop", "call ZenMode.UI_Zen_Sure");
+        Assert.Contains("donpopzen=1", play.Show());
+        play.Clear(pairs: 1);
+        Assert.DoesNotContain("text ZenScore: 二十", play.Show());
+        Assert.Contains("text ZenScore: 二十", play.Run("frames 10", "show"));
+
+        screen = play.Run("wait 90", "show");
+        Assert.True(play.Live<PauseUI>().GetIsPause());
+        Assert.Contains("text HighScore: 最佳境界：二十", screen);
+        Assert.Contains("zenhigh=20", screen);
+    }
+
+    [Fact]
+    public void TestSceneBuildsItsPairedBlockHidesTheCoveredCellAndTurns()
+    {
+        using var play = new Play("call UIControl.Test");
+        GameObject block = GameObject.Find("CubeFour");
+        Assert.Equal(60, Play.All<Renderer>().Count(r => r.tag == "Cube"));
+        Assert.All(Play.All<Renderer>().Where(r => r.tag == "Cube").GroupBy(r => r.material.color), colour => Assert.Equal(0, colour.Count() % 2));
+        Assert.Null(GameObject.Find("Core"));
+        Assert.True(block.activeSelf);
+
+        Quaternion turner = GameObject.Find("VBug").transform.rotation;
+        play.Run("key LeftArrow", "frames 30");
+        Assert.Equal(90, Quaternion.Angle(Quaternion.identity, block.transform.rotation), 1);
+        Assert.NotEqual(0, Quaternion.Angle(turner, GameObject.Find("VBug").transform.rotation));
+        Vector3 centre = Camera.main.WorldToScreenPoint(block.transform.position);
+        Assert.Equal((400, 300), ((int)centre.x, (int)centre.y));
+
+        Vector3 before = GameObject.Find("Test").transform.position;
+        play.Live<Tremble>().startTremble = true;
+        play.Run("frames 1");
+        Assert.Equal(20, Vector3.Distance(before, GameObject.Find("Test").transform.position), 1);
+    }
+}
