@@ -197,8 +197,9 @@ public static class Scenes
         RotateControl rotate = creator.AddComponent<RotateControl>();
 
         GameObject pause = Obj("Canvas_pause");
-        PauseUI ui = pause.AddComponent<PauseUI>();
+        // The score updates before the pause UI that reads it at the end of a round.
         ScoreManager score = pause.AddComponent<ScoreManager>();
+        PauseUI ui = pause.AddComponent<PauseUI>();
         LevelAndStar levelAndStar = pause.AddComponent<LevelAndStar>();
         pause.AddComponent<Animator>();
         pause.AddComponent<AudioSource>().playOnAwake = false;

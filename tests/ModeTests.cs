@@ -21,6 +21,7 @@ public class ModeTests
         float best = PlayerPrefs.GetFloat("free1mint");
         Assert.InRange(best, 1, 60);
         Assert.Contains("text FreedomTime: 时间: " + play.Live<ScoreManager>().GetChineseFloatNumber(best) + " 秒", screen);
+        Assert.Contains("text HighScore: 记录: " + play.Live<ScoreManager>().GetChineseFloatNumber(best), screen);
     }
 
     [Fact]
