@@ -117,7 +117,7 @@ public class BoardTests
         Assert.Contains("text FPS: FPS 50", screen);
         foreach (string toggle in new[] { "ShowFPS: on", "Halo: off", "Music: off", "SoundEffect: off", "Fixed45: on" }) Assert.Contains("toggle " + toggle, screen);
         foreach (string option in new[] { "showFPS\" : true", "showHalo\" : false", "isMute\" : false", "hasMusicEffect\" : false", "fixedAngle\" : 45" }) Assert.Contains(option, play.File("option.data"));
-        Assert.False(play.Live<CreatCube>().halo.activeSelf);
+        Assert.Null(GameObject.Find(play.Live<CreatCube>().halo.name));
 
         Assert.Contains("toggle Fixed90: on", play.Run("call PauseUI.UI_ResetOption", "show"));
         Assert.Contains("scene Level", play.Run("call PauseUI.test_Replay", "show"));

@@ -71,7 +71,7 @@ public class ModeTests
         Assert.Equal(60, Play.All<Renderer>().Count(r => r.tag == "Cube"));
         Assert.All(Play.All<Renderer>().Where(r => r.tag == "Cube").GroupBy(r => r.material.color), colour => Assert.Equal(0, colour.Count() % 2));
         Assert.Null(GameObject.Find("Core"));
-        Assert.True(block.activeSelf);
+        Assert.NotNull(GameObject.Find("CubeFour"));
 
         Quaternion turner = GameObject.Find("VBug").transform.rotation;
         play.Run("key LeftArrow", "frames 30");

@@ -36,15 +36,15 @@ namespace UnityEngine
         public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 back => new Vector3(0, 0, -1);
 
-        public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
+        internal float magnitude => MathF.Sqrt(x * x + y * y + z * z);
 
-        public Vector3 normalized => this / magnitude;
+        internal Vector3 normalized => this / magnitude;
 
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 
-        public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+        internal static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -54,27 +54,25 @@ namespace UnityEngine
 
         public static implicit operator N.Vector3(Vector3 v) => new N.Vector3(v.x, v.y, v.z);
         public static implicit operator Vector3(N.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
-
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     public struct Quaternion
     {
         public float x, y, z, w;
 
-        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+        internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
         public static implicit operator N.Quaternion(Quaternion q) => new N.Quaternion(q.x, q.y, q.z, q.w);
         public static implicit operator Quaternion(N.Quaternion q) => new Quaternion(q.X, q.Y, q.Z, q.W);
 
-        public static Quaternion AngleAxis(float angle, Vector3 axis) => N.Quaternion.CreateFromAxisAngle(N.Vector3.Normalize(axis), angle * Mathf.Deg2Rad);
+        internal static Quaternion AngleAxis(float angle, Vector3 axis) => N.Quaternion.CreateFromAxisAngle(N.Vector3.Normalize(axis), angle * Mathf.Deg2Rad);
 
         /// <summary>Turns about z, then x, then y, as Unity does.</summary>
         public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 
-        public static Quaternion Inverse(Quaternion q) => N.Quaternion.Inverse(q);
+        internal static Quaternion Inverse(Quaternion q) => N.Quaternion.Inverse(q);
 
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => N.Quaternion.Slerp(a, b, Mathf.Clamp01(t));
 
@@ -93,7 +91,7 @@ namespace UnityEngine
         }
 
         /// <summary>The z, x, y Euler angles in degrees, each in 0..360.</summary>
-        public Vector3 eulerAngles
+        internal Vector3 eulerAngles
         {
             get
             {
@@ -137,14 +135,15 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = MathF.PI, Deg2Rad = PI / 180, Rad2Deg = 180 / PI;
+        public const float PI = MathF.PI;
+        internal const float Deg2Rad = PI / 180, Rad2Deg = 180 / PI;
 
         public static float Abs(float f) => MathF.Abs(f);
         public static int Abs(int i) => Math.Abs(i);
         public static float Sin(float f) => MathF.Sin(f);
         public static float Cos(float f) => MathF.Cos(f);
         public static float Pow(float f, float p) => MathF.Pow(f, p);
-        public static float Clamp01(float f) => Math.Clamp(f, 0, 1);
+        internal static float Clamp01(float f) => Math.Clamp(f, 0, 1);
     }
 
     public static class Random
@@ -153,8 +152,5 @@ namespace UnityEngine
 
         /// <summary>max is excluded, and min is returned when the two are equal.</summary>
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
-
-        /// <summary>Both ends included.</summary>
-        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
     }
 }

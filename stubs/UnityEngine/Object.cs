@@ -70,9 +70,7 @@ namespace UnityEngine
             Host.objects.Add(this);
         }
 
-        public bool activeSelf => active;
-
-        public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        internal bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
         {

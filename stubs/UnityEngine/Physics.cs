@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public struct Ray
     {
-        public Vector3 origin, direction;
+        internal Vector3 origin, direction;
 
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
     }
@@ -15,7 +15,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public float distance;
+        internal float distance;
     }
 
     public class Collider : Component
@@ -30,7 +30,7 @@ namespace UnityEngine
     /// <summary>Looks along its forward (z) axis at a fixed 800 x 600 screen with a 60 degree vertical field of view.</summary>
     public class Camera : Behaviour
     {
-        public const float width = 800, height = 600;
+        const float width = 800, height = 600;
         static readonly float tanHalf = MathF.Tan(30 * Mathf.Deg2Rad);
 
         public static Camera main => Host.Live().Where(o => o.tag == "MainCamera").Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
