@@ -89,14 +89,7 @@ public class Commands
             : p.ParameterType == typeof(float) ? Number(args[i])
             : p.ParameterType == typeof(bool) ? bool.Parse(args[i])
             : (object)args[i]).ToArray();
-        try
-        {
-            method.Invoke(target, values);
-        }
-        catch (TargetInvocationException e)
-        {
-            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-        }
+        method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, values, null);
         // The handler's own frame, then the next one, which is the first of a scene that it loads.
         Frames(2);
     }

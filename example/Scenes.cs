@@ -87,6 +87,16 @@ public static class Scenes
         return toggle;
     }
 
+    /// <summary>The main camera on the +z axis, looking back at the origin.</summary>
+    static GameObject MainCamera(float distance)
+    {
+        GameObject camera = Obj("Main Camera", null, "MainCamera");
+        camera.transform.position = new Vector3(0, 0, distance);
+        camera.transform.rotation = Quaternion.Euler(0, 180, 0);
+        camera.AddComponent<Camera>();
+        return camera;
+    }
+
     static Color[] Palette(params int[] rgb) => rgb.Select(c => new Color((c >> 16) / 255f, (c >> 8 & 255) / 255f, (c & 255) / 255f)).ToArray();
 
     static Colors Palettes() => new Colors
@@ -165,10 +175,7 @@ public static class Scenes
     /// <summary>The game board that the tutorial, the levels and the three modes share, then each scene's own part.</summary>
     static void Board(string scene)
     {
-        GameObject camera = Obj("Main Camera", null, "MainCamera");
-        camera.transform.position = new Vector3(0, 0, 4);
-        camera.transform.rotation = Quaternion.Euler(0, 180, 0);
-        camera.AddComponent<Camera>();
+        GameObject camera = MainCamera(4);
         camera.AddComponent<AudioSource>().playOnAwake = false;
         MouseSelete mouse = camera.AddComponent<MouseSelete>();
         GameObject canvas = Obj("Canvas");
@@ -344,10 +351,7 @@ public static class Scenes
     /// <summary>The test bench: the 4x4x4 block and the components that no other scene uses.</summary>
     static void Test()
     {
-        GameObject camera = Obj("Main Camera", null, "MainCamera");
-        camera.transform.position = new Vector3(0, 0, 8);
-        camera.transform.rotation = Quaternion.Euler(0, 180, 0);
-        camera.AddComponent<Camera>();
+        GameObject camera = MainCamera(8);
         GameObject block = Obj("CubeFour");
         CubeFour cubeFour = block.AddComponent<CubeFour>();
         cubeFour.cubePrefab = Block("Cube", "Cube", Color.white);

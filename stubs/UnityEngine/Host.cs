@@ -81,14 +81,7 @@ namespace UnityEngine
             if (c.destroyed) return;
             if (!messages.TryGetValue((c.GetType(), message), out MethodInfo method))
                 messages[(c.GetType(), message)] = method = c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
-            try
-            {
-                method?.Invoke(c, null);
-            }
-            catch (TargetInvocationException e)
-            {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-            }
+            method?.Invoke(c, BindingFlags.DoNotWrapExceptions, null, null, null);
         }
 
         static List<Behaviour> Running() => Live().SelectMany(o => o.components.OfType<Behaviour>()).ToList();
@@ -142,7 +135,6 @@ namespace UnityEngine
                 go.transform.parent?.children.Remove(go.transform);
                 objects.Remove(go);
             }
-            if (target is Component component) component.gameObject.components.Remove(component);
             target.destroyed = true;
         }
     }
@@ -160,8 +152,9 @@ namespace UnityEngine
         /// <summary>Loads at the end of the frame; an unknown name is logged and loads nothing.</summary>
         public static void LoadLevel(string name)
         {
-            if (Host.SceneIndex(name) < 0) Debug.LogError("Level '" + name + "' couldn't be loaded because it is not in the build settings");
-            else LoadLevel(Host.SceneIndex(name));
+            int index = Host.SceneIndex(name);
+            if (index < 0) Debug.LogError("Level '" + name + "' couldn't be loaded because it is not in the build settings");
+            else LoadLevel(index);
         }
 
         public static void LoadLevel(int index) => Host.pendingLevel = index;
