@@ -94,7 +94,7 @@ public class Commands
         Frames(2);
     }
 
-    static T[] All<T>() where T : Component => UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+    public static T[] All<T>() where T : Component => UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 
     static string Point(Vector3 p) => $"{p.x:F0} {p.y:F0} depth {p.z:F1}";
 

@@ -9,7 +9,7 @@ public class LevelTests
     {
         using var play = new Play("call UIControl.UI_CheckLevel 2");
         Assert.Contains("text LevelIndex: 关卡二", play.Show());
-        Assert.Equal(26, Play.All<Renderer>().Count(r => r.tag == "Cube"));
+        Assert.Equal(26, Commands.All<Renderer>().Count(r => r.tag == "Cube"));
         Assert.Contains("slider Timer: 70.0 of 0..70", play.Show());
 
         play.Clear();
@@ -18,7 +18,7 @@ public class LevelTests
         Assert.Contains("panel GameEnd: _open", screen);
         int stars = play.Live<PauseUI>().passLevel;
         Assert.InRange(stars, 1, 3);
-        Assert.Equal(stars, Play.All<UnityEngine.UI.Image>().Count(i => i.name.StartsWith("EndStar") && i.sprite.name == "starOn"));
+        Assert.Equal(stars, Commands.All<UnityEngine.UI.Image>().Count(i => i.name.StartsWith("EndStar") && i.sprite.name == "starOn"));
 
         int score = play.Live<ScoreManager>().score;
         screen = play.Run("call LevelControl.UI_Next 1", "show");

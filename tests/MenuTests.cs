@@ -57,7 +57,7 @@ public class MenuTests
         Assert.Contains("toggle AutumnDream: on", screen);
         Assert.Contains("toggle Default: off", screen);
         play.Run("call UIControl.UI_CheckLevel 2");
-        Assert.All(Play.All<Renderer>().Where(r => r.tag == "Cube"), cube => Assert.Contains(cube.material.color, autumn));
+        Assert.All(Commands.All<Renderer>().Where(r => r.tag == "Cube"), cube => Assert.Contains(cube.material.color, autumn));
     }
 
     [Fact]
@@ -86,7 +86,7 @@ public class MenuTests
         play.Run("call UIControl.UI_ZenMode");
         Assert.Same(bgm, GameObject.FindGameObjectWithTag("BGM"));
         play.Run("call PauseUI.test_Return");
-        Assert.Single(Play.All<AudioSource>(), source => source.tag == "BGM");
+        Assert.Single(Commands.All<AudioSource>(), source => source.tag == "BGM");
         Assert.True(bgm);
     }
 }

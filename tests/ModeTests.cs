@@ -9,7 +9,7 @@ public class ModeTests
     {
         using var play = new Play("call UIControl.UI_FreedomMode");
         Assert.Contains("panel Select: _open", play.Show());
-        Assert.DoesNotContain(Play.All<Renderer>(), r => r.tag == "Cube");
+        Assert.DoesNotContain(Commands.All<Renderer>(), r => r.tag == "Cube");
         string screen = play.Run("call FreedomModeControl.Toggle_Diffcutlty 1", "call FreedomModeControl.Toggle_Save true", "call FreedomModeControl.Button_Sure", "show");
         Assert.Contains("panel Select: _close", screen);
         Assert.DoesNotContain("slider Timer", screen);
@@ -68,8 +68,8 @@ public class ModeTests
     {
         using var play = new Play("call UIControl.Test");
         GameObject block = GameObject.Find("CubeFour");
-        Assert.Equal(60, Play.All<Renderer>().Count(r => r.tag == "Cube"));
-        Assert.All(Play.All<Renderer>().Where(r => r.tag == "Cube").GroupBy(r => r.material.color), colour => Assert.Equal(0, colour.Count() % 2));
+        Assert.Equal(60, Commands.All<Renderer>().Count(r => r.tag == "Cube"));
+        Assert.All(Commands.All<Renderer>().Where(r => r.tag == "Cube").GroupBy(r => r.material.color), colour => Assert.Equal(0, colour.Count() % 2));
         Assert.Null(GameObject.Find("Core"));
         Assert.NotNull(GameObject.Find("CubeFour"));
 

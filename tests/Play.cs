@@ -43,9 +43,7 @@ public sealed class Play : IDisposable
 
     public string Show() => Run("show");
 
-    public T Live<T>() where T : Component => (T)UnityEngine.Object.FindObjectsOfType(typeof(T)).FirstOrDefault();
-
-    public static T[] All<T>() where T : Component => UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+    public T Live<T>() where T : Component => Commands.All<T>().FirstOrDefault();
 
     public string File(string name) => System.IO.File.ReadAllText(Path.Combine(data, name));
 
@@ -55,7 +53,7 @@ public sealed class Play : IDisposable
     public static List<GameObject> Pickable(string tag = "Cube")
     {
         Transform camera = Camera.main.transform;
-        return All<Renderer>().Select(r => r.gameObject).Where(block => block.tag == tag
+        return Commands.All<Renderer>().Select(r => r.gameObject).Where(block => block.tag == tag
             && Physics.Raycast(Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(block.transform.position)), out RaycastHit hit, 30)
             && hit.collider.gameObject == block
             && Vector3.Distance(block.transform.position, camera.position) <= camera.position.z + 0.5f).ToList();
@@ -71,26 +69,28 @@ public sealed class Play : IDisposable
 
     static readonly string[] turns = { "LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow", "UpArrow", "UpArrow", "UpArrow", "UpArrow" };
 
-    /// <summary>Turns the block until a block with that tag can be picked, and returns it.</summary>
-    public GameObject Reach(string tag)
+    /// <summary>Turns the block side after side until found gives something, and returns it.</summary>
+    public T Seek<T>(Func<T> found) where T : class
     {
         for (int turn = 0; turn < turns.Length; turn++)
         {
-            if (Pickable(tag).FirstOrDefault() is { } block) return block;
+            if (found() is { } result) return result;
             Turn(turns[turn]);
         }
         return null;
     }
 
+    /// <summary>Turns the block until a block with that tag can be picked, and returns it.</summary>
+    public GameObject Reach(string tag) => Seek(() => Pickable(tag).FirstOrDefault());
+
+    /// <summary>Two cubes of one colour that can be picked as the block stands, if any.</summary>
+    static IGrouping<Color, GameObject> PickablePair() => Pickable().GroupBy(ColorOf).FirstOrDefault(g => g.Count() > 1);
+
     /// <summary>Turns the block until two cubes of one colour can be picked.</summary>
     public (GameObject, GameObject) Pair()
     {
-        for (int turn = 0; turn < turns.Length; turn++)
-        {
-            if (Pickable().GroupBy(ColorOf).FirstOrDefault(g => g.Count() > 1) is { } pair) return (pair.First(), pair.Last());
-            Turn(turns[turn]);
-        }
-        return default;
+        var pair = Seek(PickablePair);
+        return (pair.First(), pair.Last());
     }
 
     /// <summary>Clears pairs as a player does, turning the block when none shows, until pairs (or all) are gone.</summary>
@@ -112,7 +112,7 @@ public sealed class Play : IDisposable
                     continue;
                 }
             }
-            else if (pickable.GroupBy(ColorOf).FirstOrDefault(g => g.Count() > 1) is { } pair)
+            else if (PickablePair() is { } pair)
             {
                 Click(pair.First());
                 Click(pair.Last());

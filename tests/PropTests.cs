@@ -16,7 +16,7 @@ public class PropTests
         float before = pause.levelMaxTime;
         play.Click(prop);
         Assert.Equal(before + 2 - 2 * Time.deltaTime, pause.levelMaxTime, 3);
-        Assert.Single(Play.All<Prop>());
+        Assert.Single(Commands.All<Prop>());
         Assert.DoesNotContain(prop, play.Live<CreatCube>().cubes);
     }
 

@@ -34,7 +34,7 @@ public class RuleTests
                 LevelPers row = rows.levelList[level - 1];
                 CreatCube creat = play.Live<CreatCube>();
                 int side = (int)creat.polyhedron, cubes = side * side * side - side % 2;
-                Assert.Equal(float.Parse(row.timer), Play.All<UnityEngine.UI.Slider>().Single(s => s.name == "Timer").maxValue);
+                Assert.Equal(float.Parse(row.timer), Commands.All<UnityEngine.UI.Slider>().Single(s => s.name == "Timer").maxValue);
                 Assert.Equal(row.propSum, creat.cubes.Count(c => c.tag == "Prop"));
                 Assert.Equal(row.wallSum, creat.cubes.Count(c => c.tag == "Wall"));
                 var colours = creat.cubes.Where(c => c.tag == "Cube").GroupBy(Play.ColorOf).ToList();
@@ -140,19 +140,16 @@ public class RuleTests
     public void CubesInTheBlocksBackHalfCannotBePicked()
     {
         using var play = new Play("call UIControl.UI_CheckLevel 1");
-        for (int turn = 0; turn < 8; turn++)
+        // The pair that holds the centre of the facing side: once it is gone, the cube behind the hole is too far.
+        GameObject[] pair = play.Seek(() =>
         {
             var pickable = Play.Pickable();
             GameObject centre = pickable.FirstOrDefault(c => Vector3.Distance(Camera.main.WorldToScreenPoint(c.transform.position), new Vector3(400, 300, 3)) < 1);
             GameObject partner = pickable.FirstOrDefault(c => c != centre && centre != null && Play.ColorOf(c) == Play.ColorOf(centre));
-            if (partner != null)
-            {
-                play.Click(centre);
-                play.Click(partner);
-                break;
-            }
-            play.Turn(turn < 4 ? "LeftArrow" : "UpArrow");
-        }
+            return partner == null ? null : new[] { centre, partner };
+        });
+        play.Click(pair[0]);
+        play.Click(pair[1]);
         Assert.Equal(24, play.Live<CreatCube>().baseCubeSum);
         Assert.Contains("text Tip: 过于遥远无法点击！", play.Run("click 400 300", "frames 1", "show"));
         Assert.Equal(Color.white, play.Live<MouseSelete>().nowSeleteColor.color);
