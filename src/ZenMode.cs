@@ -58,6 +58,7 @@ public class ZenMode : MonoBehaviour
             rotateControl.enabled = true;
             mouseSelect.enabled = true;
             paused = false;
+            pauseUI.SetPause(false);
         }
     }
 

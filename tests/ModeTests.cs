@@ -64,6 +64,18 @@ public class ModeTests
     }
 
     [Fact]
+    public void ZenModeWithItsIntroSwitchedOffRunsItsClockFromTheStart()
+    {
+        using var play = new Play("call UIControl.UI_ZenMode", "call ZenMode.UI_Zen_DontPop", "call ZenMode.UI_Zen_Replay");
+        string screen = play.Run("wait 5", "show");
+        Assert.DoesNotContain("panel ZenIntro", screen);
+        Assert.Contains("text ZenTime: 八十四", screen);
+        Assert.Contains("image ZenTimeBar: - fill 0.94", screen);
+        play.Clear(pairs: 1);
+        Assert.Equal(20, play.Live<ScoreManager>().score);
+    }
+
+    [Fact]
     public void TestSceneBuildsItsPairedBlockHidesTheCoveredCellAndTurns()
     {
         using var play = new Play("call UIControl.Test");
