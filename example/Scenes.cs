@@ -204,8 +204,9 @@ public static class Scenes
         RotateControl rotate = creator.AddComponent<RotateControl>();
 
         GameObject pause = Obj("Canvas_pause");
-        // The score updates before the pause UI that reads it at the end of a round.
+        // The score updates before the pause UI that reads it at the end of a round, and so does challenge mode's running total.
         ScoreManager score = pause.AddComponent<ScoreManager>();
+        ChanllengeMode challenge = scene == "ChallengeMode" ? pause.AddComponent<ChanllengeMode>() : null;
         PauseUI ui = pause.AddComponent<PauseUI>();
         LevelAndStar levelAndStar = pause.AddComponent<LevelAndStar>();
         pause.AddComponent<Animator>();
@@ -313,7 +314,7 @@ public static class Scenes
                 creat.enabled = mouse.enabled = ui.enabled = false;
                 break;
             case "ChallengeMode":
-                ChanllengeMode challenge = ui.chanllengeMode = pause.AddComponent<ChanllengeMode>();
+                ui.chanllengeMode = challenge;
                 ui.isChanllengeMode = creat.isChanllengeMode = true;
                 challenge.challengeMode = Panel(canvas, "ChallengeIntro");
                 MakeToggle(challenge.challengeMode, "DontPop");

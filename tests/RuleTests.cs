@@ -96,6 +96,19 @@ public class RuleTests
     }
 
     [Fact]
+    public void ClearedChallengeRoundCarriesItsLastPairIntoTheTotalAndTheHighScore()
+    {
+        using var play = new Play("call UIControl.UI_ChallengeMode", "call ChanllengeMode.UI_Challenge_Sure");
+        play.Clear();
+        int round = play.Live<ScoreManager>().score;
+        string total = "分数：" + play.Live<ScoreManager>().GetChineseNumber(round);
+        Assert.Contains("text NowScore: " + total, play.Run("frames 2", "show"));
+        string screen = play.Run("call ChanllengeMode.UI_Chanllenge_Next", "show");
+        Assert.Contains("text ChallengeScore: " + total, screen);
+        Assert.Contains("hchanscore=" + round, screen);
+    }
+
+    [Fact]
     public void LastLevelOfWorldOneUnlocksWorldTwoAndTheHighestLevelNeverDrops()
     {
         using var play = new Play("call UIControl.UI_CheckLevel 15");
