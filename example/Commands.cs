@@ -105,7 +105,7 @@ public class Commands
         foreach (Text t in All<Text>().Where(t => t.enabled && t.text != "" && t.transform.parent?.GetComponent<Button>() == null)) output.WriteLine($"text {t.name}: {t.text}");
         foreach (Animator a in All<Animator>().Where(a => a.state != null)) output.WriteLine($"panel {a.name}: {a.state}");
         foreach (Image i in All<Image>().Where(i => i.transform.parent?.GetComponent<Button>() == null && i.GetComponent<Button>() == null))
-            output.WriteLine($"image {i.name}: {i.sprite?.name ?? "-"}" + (i.fillAmount < 1 ? $" fill {i.fillAmount:F2}" : "") + (i.enabled ? "" : " hidden"));
+            output.WriteLine($"image {i.name}: {i.sprite?.name ?? "-"}" + (i.color != Color.white ? " " + i.color : "") + (i.fillAmount < 1 ? $" fill {i.fillAmount:F2}" : "") + (i.enabled ? "" : " hidden"));
         foreach (Slider s in All<Slider>()) output.WriteLine($"slider {s.name}: {s.value:F1} of {s.minValue:F0}..{s.maxValue:F0}" + (s.interactable ? "" : " locked"));
         foreach (Toggle t in All<Toggle>()) output.WriteLine($"toggle {t.name}: {(t.isOn ? "on" : "off")}" + (t.interactable ? "" : " locked"));
         foreach (Button b in All<Button>())

@@ -374,6 +374,6 @@ public static class Scenes
         turner.AddComponent<RotateControlVBug>();
         GameObject test = Obj("Test");
         test.AddComponent<Test>();
-        test.AddComponent<Tremble>();
+        test.AddComponent<Tremble>().startTremble = true;
     }
 }

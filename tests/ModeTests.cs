@@ -93,7 +93,6 @@ public class ModeTests
         Assert.Equal((400, 300), ((int)centre.x, (int)centre.y));
 
         Vector3 before = GameObject.Find("Test").transform.position;
-        play.Live<Tremble>().startTremble = true;
         play.Run("frames 1");
         Assert.Equal(20, Vector3.Distance(before, GameObject.Find("Test").transform.position), 1);
     }

@@ -81,7 +81,25 @@ namespace UnityEngine
             if (c.destroyed) return;
             if (!messages.TryGetValue((c.GetType(), message), out MethodInfo method))
                 messages[(c.GetType(), message)] = method = c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
-            method?.Invoke(c, BindingFlags.DoNotWrapExceptions, null, null, null);
+            Logged(() =>
+            {
+                method?.Invoke(c, BindingFlags.DoNotWrapExceptions, null, null, null);
+                return true;
+            });
+        }
+
+        /// <summary>Runs one script's message; what it throws is logged, as Unity does, and the frame goes on.</summary>
+        static bool Logged(Func<bool> message)
+        {
+            try
+            {
+                return message();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+                return false;
+            }
         }
 
         static List<Behaviour> Running() => Live().SelectMany(o => o.components.OfType<Behaviour>()).ToList();
@@ -104,7 +122,7 @@ namespace UnityEngine
             foreach (Behaviour b in Running().Where(b => b.started && b.isActiveAndEnabled)) Call(b, "Update");
             foreach (MonoBehaviour b in Running().OfType<MonoBehaviour>())
                 foreach (var routine in b.coroutines.ToList())
-                    if (!b.destroyed && !routine.MoveNext()) b.coroutines.Remove(routine);
+                    if (!b.destroyed && !Logged(routine.MoveNext)) b.coroutines.Remove(routine);
             foreach (Behaviour b in Running().Where(b => b.started && b.isActiveAndEnabled)) Call(b, "LateUpdate");
             time += Time.deltaTime;
             foreach (var d in destroys.Where(d => d.due <= time).ToList())
