@@ -31,24 +31,24 @@ public class CameraRotate : MonoBehaviour
 
         if(Input.GetKeyDown(KeyCode.RightArrow) || (ePosition.x - sPosition.x >= xMistake && Mathf.Abs(ePosition.y - sPosition.y) < yMistake))
         {
-            transform.Rotate(Vector3.up, 90, Space.World);
+            transform.RotateAround(rotateCenter.transform.position, Vector3.up, 90);
             // The swipe is cleared once used so it turns only once.
             sPosition = ePosition = Vector3.zero;
         }else if(Input.GetKeyDown(KeyCode.LeftArrow) || (ePosition.x - sPosition.x <= -xMistake) && Mathf.Abs(ePosition.y - sPosition.y) < yMistake)
         {
-            transform.Rotate(-Vector3.up, 90, Space.World);
+            transform.RotateAround(rotateCenter.transform.position, -Vector3.up, 90);
             sPosition = ePosition = Vector3.zero;
 
         }
         else if (Input.GetKeyDown(KeyCode.UpArrow) || (ePosition.y - sPosition.y >= xMistake && Mathf.Abs(ePosition.x - sPosition.x) < yMistake))
         {
-            transform.Rotate(Vector3.right, 90, Space.World);
+            transform.RotateAround(rotateCenter.transform.position, Vector3.right, 90);
             sPosition = ePosition = Vector3.zero;
 
         }
         else if (Input.GetKeyDown(KeyCode.DownArrow) || (ePosition.y - sPosition.y <= -xMistake && Mathf.Abs(ePosition.x - sPosition.x) < yMistake))
         {
-            transform.Rotate(-Vector3.right, 90, Space.World);
+            transform.RotateAround(rotateCenter.transform.position, -Vector3.right, 90);
             sPosition = ePosition = Vector3.zero;
         }
     }

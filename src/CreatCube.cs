@@ -261,7 +261,7 @@ public class CreatCube : MonoBehaviour {
     void UpdateCubes()
     {
 
-        for (int i = 0; i < cubes.Count; i++)
+        for (int i = cubes.Count - 1; i >= 0; i--)
 
         {
 
@@ -334,7 +334,7 @@ public class CreatCube : MonoBehaviour {
         GameObject ins = null;
         if (propRange > 0)
         {
-            int random = Random.Range(0, propRange - 1);
+            int random = Random.Range(0, propRange);
             ins = GameObject.Instantiate(propPrefab[random], new Vector3(x, y, z), Quaternion.identity) as GameObject;
             cubes.Add(ins);
         }

@@ -77,7 +77,7 @@ public class MouseSelete : MonoBehaviour {
 		// 向下计时
         if (isKeepingDoubleHit) {
             // The window restarts at levelMaxTime only once per match, because isResetTimer is
-            // cleared each time a matching pair keeps the combo going.
+            // cleared each time a matching pair keeps the combo going or the window runs out.
             if(!isResetTimer) {
                 doubleHitTimer= levelMaxTime;
                 isResetTimer= true;
@@ -86,9 +86,10 @@ public class MouseSelete : MonoBehaviour {
             // 判断是否连续击打计时
             doubleHitTimer-= Time.deltaTime;
             // When the window expires the combo ends, and the level goes back to 0, which lets the
-            // next match start a new combo.
+            // next match start a new combo with a full window.
             if (doubleHitTimer < 0) {
                 isKeepingDoubleHit= false;
+                isResetTimer= false;
                 doubleHitLevel = 0;
                 doubleHitTimer = 1;
             }

@@ -62,10 +62,9 @@ public class Prop : MonoBehaviour {
         // This changes the startColor of the prefab itself, so every later instance of this effect
         // starts with this colour.
         bombPropParticle.GetComponent<ParticleSystem>().startColor = desColor;//将道具特效变成需要销毁方块的颜色
-        // Matching is by colour only, so any object in cubes with the same colour is destroyed,
-        // whatever its tag.
+        // Only objects tagged "Cube" with the same colour are destroyed, so props and walls stay.
         for (int i = 0; i < creatCube.cubes.Count; i++) {
-            if (desColor == creatCube.cubes[i].GetComponent<Renderer>().material.color) {
+            if (creatCube.cubes[i].tag.CompareTo("Cube") == 0 && desColor == creatCube.cubes[i].GetComponent<Renderer>().material.color) {
                 GameObject bompPartical = Instantiate(bombPropParticle, creatCube.cubes[i].transform.position, Quaternion.identity) as GameObject;
                 bompPartical.transform.parent = creatCube.gameObject.transform;
                 Destroy(bompPartical, destroyWaitTime);

@@ -47,7 +47,7 @@ public class RotateControlRot : MonoBehaviour
         if (isRight && !bIsStart)
         {
             nowForwardAngle -= 90;
-            targetQuaternion = Quaternion.Euler(transform.localEulerAngles.x, nowForwardAngle, transform.localEulerAngles.z);
+            targetQuaternion = Quaternion.Euler(0, -90, 0) * transform.rotation;
             // The sign of smooth gives the turn direction, and UpdateRotate uses it for both step
             // and progress.
             smooth = -Mathf.Abs(smooth);
@@ -57,7 +57,7 @@ public class RotateControlRot : MonoBehaviour
         else if (isLeft && !bIsStart)
         {
             nowForwardAngle += 90;
-            targetQuaternion = Quaternion.Euler(transform.localEulerAngles.x, nowForwardAngle, transform.localEulerAngles.z);
+            targetQuaternion = Quaternion.Euler(0, 90, 0) * transform.rotation;
             smooth = Mathf.Abs(smooth);
             axis = Vector3.up;
             StarRotate();
@@ -65,7 +65,7 @@ public class RotateControlRot : MonoBehaviour
         else if (isUp && !bIsStart)
         {
             nowLeftAngle -= 90;
-            targetQuaternion = Quaternion.Euler(nowLeftAngle, transform.localEulerAngles.y, transform.localEulerAngles.z);
+            targetQuaternion = Quaternion.Euler(-90, 0, 0) * transform.rotation;
             smooth = -Mathf.Abs(smooth);
             axis = Vector3.right;
             StarRotate();
@@ -73,7 +73,7 @@ public class RotateControlRot : MonoBehaviour
         else if (isDown && !bIsStart)
         {
             nowLeftAngle += 90;
-            targetQuaternion = Quaternion.Euler(nowLeftAngle, transform.localEulerAngles.y, transform.localEulerAngles.z);
+            targetQuaternion = Quaternion.Euler(90, 0, 0) * transform.rotation;
             smooth = Mathf.Abs(smooth);
             axis = Vector3.right;
             StarRotate();
@@ -109,14 +109,15 @@ public class RotateControlRot : MonoBehaviour
 
     void CheckSlide()
     {
-        // A new press is not recorded during a turn, so swipes made mid-turn are dropped.
+        // A new press is not recorded during a turn, so swipes made mid-turn are dropped, even when
+        // released after the turn has cleared the start point.
         if (Input.GetMouseButtonDown(0) && !bIsStart)
         {
             sPosition = Input.mousePosition;
             ePosition = sPosition;
         }
 
-        if (Input.GetMouseButtonUp(0))
+        if (Input.GetMouseButtonUp(0) && sPosition != Vector3.zero)
         {
             ePosition = Input.mousePosition;
         }

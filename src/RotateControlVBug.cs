@@ -139,19 +139,19 @@ public class RotateControlVBug : MonoBehaviour {
         {
             // A factor of Time.deltaTime * smooth approaches the target smoothly but never lands
             // on it exactly.
-            transform.localRotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0, nowLeftAngle, -nowForwardAngle), Time.deltaTime * smooth);
+            transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler(0, nowLeftAngle, -nowForwardAngle), Time.deltaTime * smooth);
         }
         else if (nowLeftAngle == 90)
         {
-            transform.localRotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0, nowLeftAngle, nowForwardAngle), Time.deltaTime * smooth);
+            transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler(0, nowLeftAngle, nowForwardAngle), Time.deltaTime * smooth);
         }
         else if (nowLeftAngle == 180)
         {
-            transform.localRotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(-nowForwardAngle, nowLeftAngle, 0), Time.deltaTime * smooth);
+            transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler(-nowForwardAngle, nowLeftAngle, 0), Time.deltaTime * smooth);
         }
         else
         {
-            transform.localRotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(nowForwardAngle, nowLeftAngle, 0), Time.deltaTime * smooth);
+            transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler(nowForwardAngle, nowLeftAngle, 0), Time.deltaTime * smooth);
         }
 
         Debug.Log("nowLeftAngle = " + nowLeftAngle + "  nowForwardAngle = " + nowForwardAngle);

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// When started, shakes the object every frame for 20 seconds, then stops and re-arms.
+/// When started, shakes the object every frame for 20 seconds, then closes its last circle, stops
+/// and re-arms.
 /// </summary>
 public class Tremble : MonoBehaviour
 {
@@ -15,7 +16,9 @@ public class Tremble : MonoBehaviour
         if (startTremble)
         {
             timer -= Time.deltaTime;
-            if (timer > 0.0f)
+            // Past 20 seconds the shake runs on until its circle closes, which puts the object back
+            // where it started.
+            if (timer > 0.0f || angle != 0)
             {
                 StartTremble();
             }
@@ -41,7 +44,7 @@ public class Tremble : MonoBehaviour
             n = transform.position.y + radius * Mathf.Cos(angle * Mathf.PI / 180);
             // The angle steps 45 degrees per frame, so one full circle takes 8 frames.
             angle = (angle + 45) % 360;
-            gameObject.transform.position = new Vector2(m, n);
+            gameObject.transform.position = new Vector3(m, n, transform.position.z);
             // time is a local parameter reset to 1 on each call, so this decrement has no effect
             // on later calls.
             time -= Time.deltaTime;

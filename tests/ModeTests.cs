@@ -91,9 +91,18 @@ public class ModeTests
         Assert.NotEqual(0, Quaternion.Angle(turner, GameObject.Find("VBug").transform.rotation));
         Vector3 centre = Camera.main.WorldToScreenPoint(block.transform.position);
         Assert.Equal((400, 300), ((int)centre.x, (int)centre.y));
+        Assert.Equal(-8, Camera.main.transform.position.x, 1);
+        // Each turn ends where it was animated to: about the world's axes, from where the block stands.
+        play.Run("key UpArrow", "frames 30", "key RightArrow", "frames 30", "key UpArrow", "frames 30", "key RightArrow", "frames 30");
+        Quaternion up = Quaternion.Euler(-90, 0, 0), right = Quaternion.Euler(0, -90, 0);
+        Assert.Equal(0, Quaternion.Angle(right * up * right * up * Quaternion.Euler(0, 90, 0), block.transform.rotation), 1);
 
-        Vector3 before = GameObject.Find("Test").transform.position;
+        Transform shaken = GameObject.Find("Test").transform;
+        Vector3 before = shaken.position;
         play.Run("frames 1");
-        Assert.Equal(20, Vector3.Distance(before, GameObject.Find("Test").transform.position), 1);
+        Assert.Equal(20, Vector3.Distance(before, shaken.position), 1);
+        shaken.position = new Vector3(shaken.position.x, shaken.position.y, 5);
+        play.Run("wait 21");
+        Assert.Equal(0, Vector3.Distance(new Vector3(0, 0, 5), shaken.position), 2);
     }
 }

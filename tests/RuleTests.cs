@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using LitJson;
 using UnityEngine;
@@ -22,6 +23,7 @@ public class RuleTests
     public void EveryDifficultyRowBuildsItsBlockWithColoursInPairs()
     {
         using var play = new Play();
+        var drawn = new HashSet<PropID>();
         foreach (int world in new[] { 1, 2 })
         {
             DataList rows = JsonMapper.ToObject<DataList>(Resources.Load("diff" + world).ToString());
@@ -36,12 +38,19 @@ public class RuleTests
                 int side = (int)creat.polyhedron, cubes = side * side * side - side % 2;
                 Assert.Equal(float.Parse(row.timer), Commands.All<UnityEngine.UI.Slider>().Single(s => s.name == "Timer").maxValue);
                 Assert.Equal(row.propSum, creat.cubes.Count(c => c.tag == "Prop"));
+                foreach (Prop prop in creat.cubes.Where(c => c.tag == "Prop").Select(c => c.GetComponent<Prop>()))
+                {
+                    Assert.True((int)prop.propID < row.propRange);
+                    drawn.Add(prop.propID);
+                }
                 Assert.Equal(row.wallSum, creat.cubes.Count(c => c.tag == "Wall"));
                 var colours = creat.cubes.Where(c => c.tag == "Cube").GroupBy(Play.ColorOf).ToList();
                 Assert.Equal(cubes - row.propSum - row.wallSum, colours.Sum(c => c.Count()));
                 Assert.All(colours, colour => Assert.True(colour.Count() % 2 == 0 && Array.IndexOf(creat.nowColor, colour.Key) < row.cRange));
             }
         }
+        // A row draws from all of its first propRange props, the last one too.
+        Assert.Equal(Enum.GetValues<PropID>().Length, drawn.Count);
     }
 
     [Fact]
@@ -53,6 +62,7 @@ public class RuleTests
         play.Run("wait 10.5");
         play.Clear(pairs: 1);
         Assert.Equal(40, score.score);
+        play.Run("wait 2");
         play.Clear(pairs: 6);
         Assert.Equal(40 + 40 + 60 + 80 + 100 + 120 + 120, score.score);
         Assert.Contains("text Describe: Unbelievable", play.Run("frames 1", "show"));

@@ -52,6 +52,10 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
+        /// <summary>Equal when the two points are all but the same, as in Unity.</summary>
+        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
+        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
+
         public static implicit operator N.Vector3(Vector3 v) => new N.Vector3(v.x, v.y, v.z);
         public static implicit operator Vector3(N.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
     }
@@ -82,24 +86,14 @@ namespace UnityEngine
             return dot > 1 - 1e-6f ? 0 : 2 * MathF.Acos(dot) * Mathf.Rad2Deg;
         }
 
-        /// <summary>A rotation whose forward (z) axis points along the given direction, up kept to world y.</summary>
+        /// <summary>A rotation whose forward (z) axis points along the given direction, up kept to world y; straight up or down, the turn from +z to it, as in Unity.</summary>
         internal static Quaternion LookRotation(Vector3 forward)
         {
-            N.Vector3 f = N.Vector3.Normalize(forward), r = N.Vector3.Normalize(N.Vector3.Cross(N.Vector3.UnitY, f)), u = N.Vector3.Cross(f, r);
+            N.Vector3 f = N.Vector3.Normalize(forward), side = N.Vector3.Cross(N.Vector3.UnitY, f);
+            if (side.LengthSquared() < 1e-10f) return AngleAxis(90, N.Vector3.Cross(N.Vector3.UnitZ, f));
+            N.Vector3 r = N.Vector3.Normalize(side), u = N.Vector3.Cross(f, r);
             var m = new N.Matrix4x4(r.X, r.Y, r.Z, 0, u.X, u.Y, u.Z, 0, f.X, f.Y, f.Z, 0, 0, 0, 0, 1);
             return N.Quaternion.CreateFromRotationMatrix(m);
-        }
-
-        /// <summary>The z, x, y Euler angles in degrees, each in 0..360.</summary>
-        internal Vector3 eulerAngles
-        {
-            get
-            {
-                float m12 = 2 * (y * z - w * x), m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
-                float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
-                var angles = new Vector3(MathF.Asin(Math.Clamp(-m12, -1, 1)), MathF.Atan2(m02, m22), MathF.Atan2(m10, m11)) * Mathf.Rad2Deg;
-                return new Vector3((angles.x + 360) % 360, (angles.y + 360) % 360, (angles.z + 360) % 360);
-            }
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => N.Quaternion.Multiply(a, b);
