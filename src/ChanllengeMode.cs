@@ -151,6 +151,10 @@ public class ChanllengeMode : MonoBehaviour {
 
 	public void UI_Chanllenge_Return()
 	{
+		// The total is kept as the high score before it is cleared.
+		if(score > PlayerPrefs.GetInt("hchanscore"))
+			PlayerPrefs.SetInt("hchanscore", score);
+
 		lastScore = 0;
 
 		time = 60;
@@ -184,6 +188,9 @@ public class ChanllengeMode : MonoBehaviour {
 
 	public void UI_Chanllenge_Replay()
 	{
+		if(score > PlayerPrefs.GetInt("hchanscore"))
+			PlayerPrefs.SetInt("hchanscore", score);
+
 		lastScore = 0;
 
 		time = 60;

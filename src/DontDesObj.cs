@@ -21,8 +21,8 @@ public class DontDesObj : MonoBehaviour {
             clone = Instantiate(BGM, transform.position, transform.rotation) as GameObject;
 
             isHaveMusicBk = true;
-        }
 
-        DontDestroyOnLoad(clone);
+            DontDestroyOnLoad(clone);
+        }
 	}
 }

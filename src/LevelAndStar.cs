@@ -82,19 +82,19 @@ public class LevelAndStar : MonoBehaviour {
 	
 	public void CheckScoreFile(LevelDataList levelDataList, string fileName){
 		// If the file is missing, it is created from the "defaultScore" resource. Otherwise the
-		// existing file is parsed.
+		// existing file is parsed. Either way the given list is filled with its scores.
 		FileInfo scoreFile = new FileInfo(Application.persistentDataPath + "/" + fileName + ".data");
 		if (!scoreFile.Exists){
 			//copy data from default data
 			TextAsset jue = Resources.Load("defaultScore") as TextAsset;
 			StreamWriter sw = scoreFile.CreateText();
 			sw.WriteLine(jue.text);
-			levelDataList = JsonMapper.ToObject<LevelDataList>(jue.text);
+			levelDataList.scores = JsonMapper.ToObject<LevelDataList>(jue.text).scores;
 			sw.Dispose();
 		}else {
 			StreamReader sr = new StreamReader(Application.persistentDataPath + "/" + fileName + ".data");
 			string content = sr.ReadToEnd();
-			levelDataList = JsonMapper.ToObject<LevelDataList>(content);
+			levelDataList.scores = JsonMapper.ToObject<LevelDataList>(content).scores;
 			sr.Dispose();
 		}
 	}

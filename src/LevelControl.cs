@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
+using System.Globalization;
 
 /// <summary>
 /// Sets up one level of a world from its difficulty table and the saved progress, and advances
@@ -48,10 +49,10 @@ public class LevelControl : MonoBehaviour {
 		indexLevel = indexLevel > 15 ? 15 : indexLevel;
 		
 		CreatCube cubeCreates = cubeCreat.GetComponent<CreatCube>();
-		// float.Parse follows the current culture, so the resource's number format must match it.
-		cubeCreates.maxRange = float.Parse(m_data.levelList[indexLevel-1].mcRange);
+		// The resource's numbers are read with a decimal point whatever the culture.
+		cubeCreates.maxRange = float.Parse(m_data.levelList[indexLevel-1].mcRange, CultureInfo.InvariantCulture);
 		cubeCreates.colorRange = m_data.levelList[indexLevel-1].cRange;
-		cubeCreates.minTime = float.Parse(m_data.levelList[indexLevel-1].timer);
+		cubeCreates.minTime = float.Parse(m_data.levelList[indexLevel-1].timer, CultureInfo.InvariantCulture);
 		cubeCreates.propSum = m_data.levelList[indexLevel-1].propSum;
 		cubeCreates.propRange = m_data.levelList[indexLevel-1].propRange;
 		cubeCreates.wallSum = m_data.levelList[indexLevel-1].wallSum;
@@ -85,12 +86,12 @@ public class LevelControl : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// A missing key is created as 0. starNum is written only when the key already exists.
+	/// starNum is written when the key is missing or holds less, so the key never drops.
 	/// </summary>
 	public void CheckKeys(string keyName, int starNum){
 		if (!PlayerPrefs.HasKey(keyName)) {
-			PlayerPrefs.SetInt(keyName, 0);
-		}else {
+			PlayerPrefs.SetInt(keyName, starNum);
+		}else if (PlayerPrefs.GetInt(keyName) < starNum) {
 			PlayerPrefs.SetInt(keyName, starNum);
 		}
 	}
@@ -140,6 +141,8 @@ public class LevelControl : MonoBehaviour {
 				PlayerPrefs.SetInt("levlin", 15);
 				CheckKeys("hlevlin" + (worldIndex+1), 1);
 				Application.LoadLevel("World2");
+				// World 2 loads in place of the reload below.
+				return;
 			}else {
 				PlayerPrefs.SetInt("levlin", PlayerPrefs.GetInt("levlin") + 1);
 			}

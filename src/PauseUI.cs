@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.IO;
+using System.Globalization;
 using LitJson;
 /// <summary>
 /// Drives one game scene's UI. When isStartUI is set, Awake, Start and Update do nothing, so the
@@ -252,9 +253,10 @@ public class PauseUI : MonoBehaviour {
 
 		if (isFreedomMode) {
 			isPause = true;
-			// The record key is chosen from maxRange's string form. Only "1", "1.5", "2" and "2.5"
-			// have keys, and any other range is logged and no record is saved.
-			switch (cubeCreat.GetComponent<CreatCube>().maxRange.ToString()) {
+			// The record key is chosen from maxRange's string form, with a point whatever the culture.
+			// Only "1", "1.5", "2" and "2.5" have keys, and any other range is logged and no record is
+			// saved.
+			switch (cubeCreat.GetComponent<CreatCube>().maxRange.ToString(CultureInfo.InvariantCulture)) {
 			case "1":
 				if (freedomMode.isTime) {
 					// For both time and score, a lower value counts as a new record and earns all
@@ -512,11 +514,10 @@ public class PauseUI : MonoBehaviour {
 	}
 
 	public OptionList GetOptionFile() {
-		StreamReader optionFileRead = new StreamReader(Application.persistentDataPath + @"/option.data");
+		// The reader is disposed when the method ends, even if reading or parsing throws.
+		using StreamReader optionFileRead = new StreamReader(Application.persistentDataPath + @"/option.data");
 		string str = optionFileRead.ReadToEnd();
 		OptionList optionList = JsonMapper.ToObject<OptionList>(str);
-		// If reading or parsing throws, the reader is not disposed.
-		optionFileRead.Dispose();
 		return optionList;
 	}
 
@@ -581,8 +582,7 @@ public class PauseUI : MonoBehaviour {
 
 	/// <summary>
 	/// The JSON is built by hand with keys matching the OptionList fields that GetOptionFile reads.
-	/// Float ToString follows the current culture, so a comma decimal separator would produce a
-	/// number LitJson cannot parse back.
+	/// Floats are written with a decimal point whatever the culture, so LitJson can parse them back.
 	/// </summary>
 	public void SaveOptions() {
 		string str1 = "\"options\"";
@@ -590,8 +590,8 @@ public class PauseUI : MonoBehaviour {
 		string str3 = "\n\t]\n}";
 		string str4 = "\t\t{\n" 
 			+ "\t\t\t\"fixedAngle\" : " + cubeCreat.GetComponent<RotateControl>().deg.ToString() + ",\n"
-				+ "\t\t\t\"fixedRotationSpeed\" : " + fixedRotSpeed.value.ToString() + ",\n"
-				+ "\t\t\t\"freedomRotationSpeed\" : " + cubeCreat.GetComponent<RotateControl>().freeModeSlider.value.ToString() + ",\n"
+				+ "\t\t\t\"fixedRotationSpeed\" : " + fixedRotSpeed.value.ToString(CultureInfo.InvariantCulture) + ",\n"
+				+ "\t\t\t\"freedomRotationSpeed\" : " + cubeCreat.GetComponent<RotateControl>().freeModeSlider.value.ToString(CultureInfo.InvariantCulture) + ",\n"
 				+ "\t\t\t\"hasMusicEffect\" : " + hasMusic.ToString().ToLower() + ",\n"
 				+ "\t\t\t\"isFixedMode\" : " + isFixedMode.ToString().ToLower() + ",\n"
 				+ "\t\t\t\"isMute\" : " + bgm.GetComponent<AudioSource>().isPlaying.ToString().ToLower() + ",\n"

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 
 public class ScoreManager:MonoBehaviour
 {
@@ -145,8 +146,9 @@ public class ScoreManager:MonoBehaviour
 
 		string chineseString = string.Empty;
 
-		// F2 rounds to two decimals, so the fraction part always has exactly two digits.
-		string[] currentNumber = number.ToString("F2").Split(new char[] { '.' });
+		// F2 rounds to two decimals, so the fraction part always has exactly two digits, after a
+		// point whatever the culture.
+		string[] currentNumber = number.ToString("F2", CultureInfo.InvariantCulture).Split(new char[] { '.' });
 		string chineseInt = GetChineseNumber(long.Parse(currentNumber[0]));
 		string chineseFloat = string.Empty;
 		int floatLength = currentNumber[1].Length;

@@ -39,7 +39,11 @@ public class ModeTests
         Assert.False(play.Live<PauseUI>().GetIsPause());
         Assert.Contains("text ChallengeScore: 分数：二十", screen);
         Assert.Contains("hchanscore=20", screen);
-        Assert.Contains("text ChallengeScore: 分数：零", play.Run("call ChanllengeMode.UI_Chanllenge_Replay", "show"));
+        play.Clear(pairs: 1);
+        play.Run("wait 125");
+        screen = play.Run("call ChanllengeMode.UI_Chanllenge_Replay", "show");
+        Assert.Contains("text ChallengeScore: 分数：零", screen);
+        Assert.Contains("hchanscore=40", screen);
         Assert.Equal(60, play.Live<ChanllengeMode>().GetTime());
         Assert.Contains("scene StartGame", play.Run("call ChanllengeMode.UI_Chanllenge_Return", "show"));
     }

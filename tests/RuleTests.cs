@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using LitJson;
 using UnityEngine;
@@ -121,32 +122,46 @@ public class RuleTests
     [Fact]
     public void LastLevelOfWorldOneUnlocksWorldTwoAndTheHighestLevelNeverDrops()
     {
-        using var play = new Play("call UIControl.UI_CheckLevel 15");
+        using var play = new Play("call UIControl.UI_CheckLevel 14", "call LevelControl.UI_Next 1");
         string screen = play.Run("call LevelControl.UI_Next 1", "show");
-        Assert.Contains("text LevelIndex: 关卡十五", screen);
+        Assert.Contains("scene World2", screen);
+        Assert.Contains("text LevelIndex: 关卡一", screen);
         foreach (string key in new[] { "levlin=15", "hlevlin1=15", "hlevlin2=1" }) Assert.Contains(key, screen);
+        screen = play.Run("call LevelControl.UI_Next 2", "call PauseUI.UI_CheckLevel 15", "call LevelControl.UI_Next 1", "show");
+        Assert.Contains("hlevlin2=2", screen);
         screen = play.Run("call PauseUI.UI_CheckLevel 3", "call LevelControl.UI_Next 1", "show");
         Assert.Contains("levlin=4", screen);
         Assert.Contains("hlevlin1=15", screen);
         screen = play.Run("call PauseUI.test_Return", "show");
         Assert.Contains("button W1_15: on", screen);
-        Assert.Contains("button W2_1: on", screen);
-        Assert.Contains("button W2_2: off", screen);
+        Assert.Contains("button W2_2: on", screen);
+        Assert.Contains("button W2_3: off", screen);
     }
 
     [Fact]
-    public void SavedOptionsAreReadBackWhenTheNextLevelStarts()
+    public void SavedOptionsAreReadBackWhenTheNextLevelStartsWhateverTheDecimalSeparator()
     {
-        using var play = new Play("call UIControl.UI_CheckLevel 2", "call PauseUI.UI_Pause true", "call PauseUI.UI_FixSpeedChange false");
-        play.Live<RotateControl>().freeModeSlider.value = 7.5f;
-        play.Live<RotateControl>().fixedModeSlider.value = 20;
-        play.Run("call PauseUI.UI_Pause false");
-        play.Restart();
-        string screen = play.Run("call UIControl.UI_CheckLevel 2", "show");
-        Assert.Contains("toggle Fixed45: on", screen);
-        Assert.Contains("slider FreeSpeed: 7.5", screen);
-        Assert.Contains("slider FixedSpeed: 20.0", screen);
-        Assert.Equal(45, play.Live<RotateControl>().deg);
+        CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        (comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            using var play = new Play("call UIControl.UI_CheckLevel 4", "call PauseUI.UI_Pause true", "call PauseUI.UI_FixSpeedChange false");
+            Assert.Equal(4, play.Live<CreatCube>().polyhedron);
+            Assert.Equal("十二点五零", play.Live<ScoreManager>().GetChineseFloatNumber(12.5f));
+            play.Live<RotateControl>().freeModeSlider.value = 7.5f;
+            play.Live<RotateControl>().fixedModeSlider.value = 20;
+            play.Run("call PauseUI.UI_Pause false");
+            play.Restart();
+            string screen = play.Run("call UIControl.UI_CheckLevel 4", "show");
+            Assert.Contains("toggle Fixed45: on", screen);
+            Assert.Equal((7.5f, 20f), (play.Live<RotateControl>().freeModeSlider.value, play.Live<RotateControl>().fixedModeSlider.value));
+            Assert.Equal(45, play.Live<RotateControl>().deg);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
