@@ -23,26 +23,14 @@ public class LevelAndStar : MonoBehaviour {
 			if(i <= PlayerPrefs.GetInt("hlevlin"+worldIndex)-1){
 				buttons[i].interactable = true;
 				
-				Image im1 = images[1];
-				bool se = buttons[i].interactable;
 				// Star slots are visible only on unlocked buttons.
-				images[3].enabled = se;
-				bool se2 = se;
-				images[2].enabled = se2;
-				se = se2;
-				im1.enabled = se;
+				images[1].enabled = images[2].enabled = images[3].enabled = buttons[i].interactable;
 				
 				buttons[i].gameObject.GetComponent<Image>().sprite = levelOnSprite;
 			}else {
 				buttons[i].interactable = false;
 				
-				Image im1 = images[1];
-				bool se = buttons[i].interactable;
-				images[3].enabled = se;
-				bool se2 = se;
-				images[2].enabled = se2;
-				se = se2;
-				im1.enabled = se;
+				images[1].enabled = images[2].enabled = images[3].enabled = buttons[i].interactable;
 				
 				// Locked buttons also lose their label text.
 				buttons[i].GetComponentInChildren<Text>().text = String.Empty;
@@ -60,13 +48,7 @@ public class LevelAndStar : MonoBehaviour {
 		LevelDataList levelDatas = GetLevelData("score" + worldIndex);
 		for (int i=0; i<buttons.Length; i++) {
 			Image[] images = buttons[i].GetComponentsInChildren<Image>();
-			Image im1 = images[1];
-			bool se = buttons[i].interactable;
-			images[3].enabled = se;
-			bool se2 = se;
-			images[2].enabled = se2;
-			se = se2;
-			im1.enabled = se;
+			images[1].enabled = images[2].enabled = images[3].enabled = buttons[i].interactable;
 			
 			if (buttons[i].interactable){
 				for (int j = 1; j <= levelDatas.scores[i].stars; j++) {
@@ -86,10 +68,10 @@ public class LevelAndStar : MonoBehaviour {
 		FileInfo scoreFile = new FileInfo(Application.persistentDataPath + "/" + fileName + ".data");
 		if (!scoreFile.Exists){
 			//copy data from default data
-			TextAsset jue = Resources.Load("defaultScore") as TextAsset;
+			TextAsset defaultScore = Resources.Load("defaultScore") as TextAsset;
 			StreamWriter sw = scoreFile.CreateText();
-			sw.WriteLine(jue.text);
-			levelDataList.scores = JsonMapper.ToObject<LevelDataList>(jue.text).scores;
+			sw.WriteLine(defaultScore.text);
+			levelDataList.scores = JsonMapper.ToObject<LevelDataList>(defaultScore.text).scores;
 			sw.Dispose();
 		}else {
 			StreamReader sr = new StreamReader(Application.persistentDataPath + "/" + fileName + ".data");
@@ -105,9 +87,9 @@ public class LevelAndStar : MonoBehaviour {
 	public void CheckScoreFile(string fileName){
 		FileInfo scoreFile = new FileInfo(Application.persistentDataPath + "/" + fileName + ".data");
 		if (!scoreFile.Exists){
-			TextAsset jue = Resources.Load("defaultScore") as TextAsset;
+			TextAsset defaultScore = Resources.Load("defaultScore") as TextAsset;
 			StreamWriter sw = scoreFile.CreateText();
-			sw.WriteLine(jue.text);
+			sw.WriteLine(defaultScore.text);
 			sw.Dispose();
 		}
 	}
@@ -171,8 +153,7 @@ public class LevelAndStar : MonoBehaviour {
 				// kept.
 				jd_a["scores"] = JsonMapper.ToObject(JsonMapper.ToJson(levelDatas));
 				sr.Dispose();
-				string a = jd_a.ToJson();
-				SaveScore(a, "score" + worldIndex, true);
+				SaveScore(jd_a.ToJson(), "score" + worldIndex, true);
 				levelDataList = GetLevelData("score" + worldIndex);
 			}
 		}else {
@@ -203,8 +184,7 @@ public class LevelAndStar : MonoBehaviour {
 				}
 				jd_a["scores"] = JsonMapper.ToObject(JsonMapper.ToJson(levelDatas));
 				sr.Dispose();
-				string a = jd_a.ToJson();
-				SaveScore(a, "score" + worldIndex, true);
+				SaveScore(jd_a.ToJson(), "score" + worldIndex, true);
 				levelDataList = GetLevelData("score" + worldIndex);
 			}
 		}else {
@@ -233,8 +213,7 @@ public class LevelAndStar : MonoBehaviour {
 				}
 				jd_a["scores"] = JsonMapper.ToObject(JsonMapper.ToJson(levelDatas));
 				sr.Dispose();
-				string a = jd_a.ToJson();
-				SaveScore(a, "score" + worldIndex, true);
+				SaveScore(jd_a.ToJson(), "score" + worldIndex, true);
 				levelDataList = GetLevelData("score" + worldIndex);
 			}
 		}else {
@@ -263,8 +242,7 @@ public class LevelAndStar : MonoBehaviour {
 				}
 				jd_a["scores"] = JsonMapper.ToObject(JsonMapper.ToJson(levelDatas));
 				sr.Dispose();
-				string a = jd_a.ToJson();
-				SaveScore(a, "score" + worldIndex, true);
+				SaveScore(jd_a.ToJson(), "score" + worldIndex, true);
 				levelDataList = GetLevelData("score" + worldIndex);
 			}
 		}else {
