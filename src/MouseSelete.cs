@@ -148,11 +148,11 @@ public class MouseSelete : MonoBehaviour {
             if (Mathf.Abs(distenceVec.magnitude) < mistake) {
                 if (Physics.Raycast (ray, out hit, 30)) {
                     if (hit.collider.tag.CompareTo ("Wall") != 0) {
-                        float pw = (Vector3.Distance (hit.collider.gameObject.transform.position, transform.position));
+                        float distance = Vector3.Distance (hit.collider.gameObject.transform.position, transform.position);
 
                         // A cube farther from this object than its own z plus 0.5 is rejected with
                         // a tip instead of being selected.
-                        if (pw > (transform.position.z + 0.5f)) {
+                        if (distance > (transform.position.z + 0.5f)) {
                             text_tip.gameObject.SetActive(true);
                             text_tip.text = "过于遥远无法点击！";
                         } else {
@@ -188,8 +188,7 @@ public class MouseSelete : MonoBehaviour {
                                 // A prop tap must not advance the cube pick parity, so the
                                 // increment above is undone.
                                 hitTimer--;
-                                Prop prop;
-                                prop = hit.collider.gameObject.GetComponent<Prop>();
+                                Prop prop = hit.collider.gameObject.GetComponent<Prop>();
                                 prop.Apply();
                                 if (prop.isDone) {
                                     // Only a finished prop is taken out of the cube list before it
@@ -265,12 +264,7 @@ public class MouseSelete : MonoBehaviour {
 				startHitObj = endHitObj = null;
 			} else {
                     // 重选方块
-                    Transform hittransform;
-                    hittransform = startHitObj.transform;
-                    Vector3 vec3;
-                    vec3 = new Vector3(1,1,1);
-                    endHitObj.transform.localScale = vec3;
-                    hittransform.localScale = vec3;
+                    startHitObj.transform.localScale = endHitObj.transform.localScale = new Vector3(1,1,1);
 				startHitObj.GetComponent<Renderer> ().material.SetColor ("_EmissionColor", Color.black);
 				// On a mismatch the second cube becomes the new first pick, and hitTimer is
 				// incremented so the next tap fills endHitObj.
