@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System;
 using System.IO;
 using System.Globalization;
 using LitJson;
@@ -57,7 +56,7 @@ public class PauseUI : MonoBehaviour {
 	public float levelMaxTime;
 	private float freedomTimer = 0;
 	private bool isLevelShow = false;
-	private bool ispause;
+	private bool isLevelFromPause;
 	[HideInInspector]
 	public float score = 0;
 	[HideInInspector]
@@ -117,11 +116,7 @@ public class PauseUI : MonoBehaviour {
 				pauseElement.fixed90.interactable = pauseElement.fixed45.interactable = true;
 			}
 
-			try{
-				levelControl = gameObject.GetComponent<LevelControl>();
-			} catch(Exception) {
-				throw;
-			}
+			levelControl = gameObject.GetComponent<LevelControl>();
 
 			// This check also runs again just before the level data is read, so the score file
 			// exists even if option loading created or changed files.
@@ -461,7 +456,7 @@ public class PauseUI : MonoBehaviour {
 	}
 
 	public void UI_ShowLevel(bool isPause) {
-		ispause = isPause;
+		isLevelFromPause = isPause;
 		isLevelShow = false;
 		levelAndStar.SetButtons(1, buttons, levelLockSprite, levelOnSprite);
 		levelAndStar.SetStars(1, buttons, starOffSprite, starOnSprite);
@@ -482,7 +477,7 @@ public class PauseUI : MonoBehaviour {
 	public void UI_HideLevel(bool isPause) {
 		// The argument is overwritten with the value stored by UI_ShowLevel, so the level panel
 		// always returns to the panel it was opened from, whatever the caller passes.
-		isPause = ispause;
+		isPause = isLevelFromPause;
 		CheckMusic();
 		anim = _level.GetComponent<Animator>();
 		anim.Play("_close");
@@ -522,9 +517,8 @@ public class PauseUI : MonoBehaviour {
 	}
 
 	public OptionList GetDefaultOption() {
-		OptionList optionList;
 		string str = Resources.Load("defaultOption").ToString();
-		optionList = JsonMapper.ToObject<OptionList>(str);
+		OptionList optionList = JsonMapper.ToObject<OptionList>(str);
 		return optionList;
 	}
 
@@ -585,10 +579,10 @@ public class PauseUI : MonoBehaviour {
 	/// Floats are written with a decimal point whatever the culture, so LitJson can parse them back.
 	/// </summary>
 	public void SaveOptions() {
-		string str1 = "\"options\"";
-		string str2 = "{\n\t" + str1 + " : [\n";
-		string str3 = "\n\t]\n}";
-		string str4 = "\t\t{\n" 
+		string options = "\"options\"";
+		string jsonStart = "{\n\t" + options + " : [\n";
+		string jsonEnd = "\n\t]\n}";
+		string entry = "\t\t{\n" 
 			+ "\t\t\t\"fixedAngle\" : " + cubeCreat.GetComponent<RotateControl>().deg.ToString() + ",\n"
 				+ "\t\t\t\"fixedRotationSpeed\" : " + fixedRotSpeed.value.ToString(CultureInfo.InvariantCulture) + ",\n"
 				+ "\t\t\t\"freedomRotationSpeed\" : " + cubeCreat.GetComponent<RotateControl>().freeModeSlider.value.ToString(CultureInfo.InvariantCulture) + ",\n"
@@ -604,14 +598,14 @@ public class PauseUI : MonoBehaviour {
 		// current settings.
 		if (!optionFile.Exists) {
 			sw = optionFile.CreateText();
-			sw.WriteLine(str2);
+			sw.WriteLine(jsonStart);
 		} else {
 			File.Delete(Application.persistentDataPath + @"/option.data");
 			sw = optionFile.CreateText();
-			sw.WriteLine(str2);
+			sw.WriteLine(jsonStart);
 		}
-		sw.WriteLine(str4);
-		sw.WriteLine(str3);
+		sw.WriteLine(entry);
+		sw.WriteLine(jsonEnd);
 		sw.Dispose();
 	}
 
