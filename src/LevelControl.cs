@@ -28,9 +28,8 @@ public class LevelControl : MonoBehaviour {
 		// The progress keys must exist before they are read below.
 		CheckKeys();
 		m_data = null;
-		string str;
 		string key = "diff" + worldIndex;
-		str = Resources.Load(key).ToString();
+		string str = Resources.Load(key).ToString();
 		
 		m_data = JsonMapper.ToObject<DataList>(str);
 		string fileName = "score" + worldIndex;
@@ -105,7 +104,7 @@ public class LevelControl : MonoBehaviour {
 		if (worldIndex != 1) {
 			//save user score data
 			if (scoreManager.score > m_levelDataList.scores[PlayerPrefs.GetInt("levlin"+worldIndex)-1].score){
-				levelAndStar.UpdateScore(m_levelDataList, worldIndex, PlayerPrefs.GetInt("levlin"+worldIndex)-1, (float)scoreManager.score);
+				levelAndStar.UpdateScore(m_levelDataList, worldIndex, PlayerPrefs.GetInt("levlin"+worldIndex)-1, scoreManager.score);
 			}
 			if (pauseUI.passLevel > m_levelDataList.scores[PlayerPrefs.GetInt("levlin"+worldIndex)-1].stars){
 				levelAndStar.UpdateStars(m_levelDataList, worldIndex, PlayerPrefs.GetInt("levlin"+worldIndex)-1, pauseUI.passLevel);
@@ -115,7 +114,7 @@ public class LevelControl : MonoBehaviour {
 			if (PlayerPrefs.GetInt("levlin" + worldIndex) >= 15) {
 				
 				PlayerPrefs.SetInt("levlin" + worldIndex, 15);
-				CheckKeys("hlevlin" + (worldIndex+1), 1);
+				CheckKeys("hlevlin" + (worldIndex+1), (int)iWorld.unlock);
 				Application.LoadLevel("World" + (worldIndex+1));
 			}else {
 				PlayerPrefs.SetInt("levlin" + worldIndex, PlayerPrefs.GetInt("levlin"+worldIndex) + 1);
@@ -130,7 +129,7 @@ public class LevelControl : MonoBehaviour {
 		}else {
 			//save user score data
 			if (scoreManager.score > m_levelDataList.scores[PlayerPrefs.GetInt("levlin")-1].score){
-				levelAndStar.UpdateScore(m_levelDataList, worldIndex, PlayerPrefs.GetInt("levlin")-1, (float)scoreManager.score);
+				levelAndStar.UpdateScore(m_levelDataList, worldIndex, PlayerPrefs.GetInt("levlin")-1, scoreManager.score);
 			}
 			if (pauseUI.passLevel > m_levelDataList.scores[PlayerPrefs.GetInt("levlin")-1].stars){
 				levelAndStar.UpdateStars(m_levelDataList, worldIndex, PlayerPrefs.GetInt("levlin")-1, pauseUI.passLevel);
@@ -139,7 +138,7 @@ public class LevelControl : MonoBehaviour {
 			if (PlayerPrefs.GetInt("levlin") >= 15) {
 				
 				PlayerPrefs.SetInt("levlin", 15);
-				CheckKeys("hlevlin" + (worldIndex+1), 1);
+				CheckKeys("hlevlin" + (worldIndex+1), (int)iWorld.unlock);
 				Application.LoadLevel("World2");
 				// World 2 loads in place of the reload below.
 				return;

@@ -126,7 +126,7 @@ public class LevelControl_Teach : MonoBehaviour {
 	public void UI_Tnext(){
 		//save user score data
 		if (scoreManager.score > m_levelDataList.scores[0].score){
-			levelAndStar.UpdateScore(m_levelDataList, 1, 0, (float)scoreManager.score);
+			levelAndStar.UpdateScore(m_levelDataList, 1, 0, scoreManager.score);
 		}
 		if (pauseUI.passLevel > m_levelDataList.scores[0].stars){
 			levelAndStar.UpdateStars(m_levelDataList, 1, 0, pauseUI.passLevel);
