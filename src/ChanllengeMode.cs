@@ -53,9 +53,9 @@ public class ChanllengeMode : MonoBehaviour {
 
 		// Uses the size rolled on the previous load, then rolls the next one: 0.5 * 2..4 gives 1,
 		// 1.5 or 2. It is set in Awake, which runs before CreatCube.Start reads it.
-		cubeCreate.maxRange = ChanllengeMode.cubeRange;
+		cubeCreate.maxRange = cubeRange;
 
-		ChanllengeMode.cubeRange = 0.5f * Random.Range(2, 5);
+		cubeRange = 0.5f * Random.Range(2, 5);
 
 		cubeCreate.minTime = timer;
 
@@ -67,15 +67,16 @@ public class ChanllengeMode : MonoBehaviour {
 	void Start()
 	{
 		if(!PlayerPrefs.HasKey("hchanscore"))
-			PlayerPrefs.SetInt("hchanscore", 0);
+			PlayerPrefs.SetInt("hchanscore", (int)iScore.zero);
 
 		if(!PlayerPrefs.HasKey("dontpop"))
-			PlayerPrefs.SetInt("dontpop", 0);
+			PlayerPrefs.SetInt("dontpop", (int)iBoolean.no);
 
 		text_timer.text = time.ToString("F0");
 
-		// 0 opens the intro panel and waits, paused, for UI_Challenge_Sure; 1 starts at once.
-		if(PlayerPrefs.GetInt("dontpop") == 0)
+		// While dontpop is no, the intro panel opens and waits, paused, for UI_Challenge_Sure; yes
+		// starts at once.
+		if(PlayerPrefs.GetInt("dontpop") == (int)iBoolean.no)
 		{
 			Animator anim = challengeMode.GetComponent<Animator>();
 
@@ -213,9 +214,9 @@ public class ChanllengeMode : MonoBehaviour {
 
 	public void Toggle_DontPop()
 	{
-		if(PlayerPrefs.GetInt("dontpop") == 0)
-			PlayerPrefs.SetInt("dontpop", 1);
+		if(PlayerPrefs.GetInt("dontpop") == (int)iBoolean.no)
+			PlayerPrefs.SetInt("dontpop", (int)iBoolean.yes);
 		else
-			PlayerPrefs.SetInt("dontpop", 0);
+			PlayerPrefs.SetInt("dontpop", (int)iBoolean.no);
 	}
 }
