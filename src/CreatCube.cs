@@ -343,9 +343,7 @@ public class CreatCube : MonoBehaviour {
 
     void CreatWallCube(float x, float y, float z)
     {
-        GameObject ins = null;
-
-        ins = GameObject.Instantiate(wallCubePrefab, new Vector3(x, y, z), Quaternion.identity) as GameObject;
+        GameObject ins = GameObject.Instantiate(wallCubePrefab, new Vector3(x, y, z), Quaternion.identity) as GameObject;
 
         cubes.Add(ins);
 
@@ -367,9 +365,9 @@ public class CreatCube : MonoBehaviour {
         //Second, create half cube of all normal cube with colors selected randomly from First.
         else
         {
-            int a = Random.Range(0, colorList.Count - 1);
-            ins.GetComponent<Renderer>().material.color = colorList[a];
-            colorList.Remove(colorList[a]);
+            int index = Random.Range(0, colorList.Count - 1);
+            ins.GetComponent<Renderer>().material.color = colorList[index];
+            colorList.Remove(colorList[index]);
         }
         ins.transform.parent = gameObject.transform;
     }
